@@ -38,8 +38,7 @@ public class CarSkinScript : MonoBehaviour {
 		}
 		else if(CentralVariables.Instance.SelectedCar == 33)
 		{
-			// Ids 33 and 43 share shadow 7.
-			shadow.sprite = shadowSprite[7];
+			shadow.sprite = shadowSprite[8];
 		}
 		else if(CentralVariables.Instance.SelectedCar == 34)
 		{

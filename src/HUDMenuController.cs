@@ -202,13 +202,13 @@ public class HUDMenuController : MonoBehaviour {
 
 		countDownObject.SetActive (false);
 
-		// The state decides the outcome: Pause resumes, Start begins a new game and gameplay
+		// The state decides the outcome: Pause resumes, Initialize begins a new game and gameplay
 		// music; other states only hide the counter.
 		if (Singelton<GameManager>.Instance.CurrentGameState == GameManager.GameState.Pause) 
 		{
 			Singelton<GameManager>.Instance.TriggerGameResume ();
 		} 
-		else if (Singelton<GameManager>.Instance.CurrentGameState == GameManager.GameState.Start) 
+		else if (Singelton<GameManager>.Instance.CurrentGameState == GameManager.GameState.Initialize) 
 		{
 			Singelton<GameManager>.Instance.TriggerGameStart ();
 			soundManager.SendMessage ("PlayBackgroundMusic", SoundManager.BackgroundMusicType.GAMEPLAY);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using UnityEngine.iOS;
 
 public class NotificationManager : MonoBehaviour {
 
@@ -29,9 +30,14 @@ public class NotificationManager : MonoBehaviour {
 		} else {
 			message="Your Daily Reward is here. Let's drive those mad machines.";
 		}
+		ScheduleNotificationForiOSWithMessage (message, DateTime.Now.AddDays (1));
 	}
 
 	private void ScheduleNotificationForiOSWithMessage(string text, DateTime fireDate) {
+		LocalNotification notification = new LocalNotification ();
+		notification.fireDate = fireDate;
+		notification.alertBody = text;
+		NotificationServices.ScheduleLocalNotification (notification);
 	}
 
 }

@@ -406,7 +406,7 @@ public class SelectionController : MonoBehaviour {
 
 	private void boughtFontSizeAnimation () {
 		boughtText.fontSize = boughtFontSize = 10;
-		iTween.ValueTo (this.gameObject, iTween.Hash ("from", alphaValue, "to", 100,
+		iTween.ValueTo (this.gameObject, iTween.Hash ("from", boughtFontSize, "to", 100,
 			"time", 0.6f, "onupdatetarget", this.gameObject, "onupdate", "boughtFontSizeAnimationCallback", "easetype", iTween.EaseType.easeOutCirc));
 	}
 

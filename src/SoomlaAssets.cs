@@ -36,7 +36,7 @@ public class SoomlaAssets : Soomla.Store.IStoreAssets {
 	}
 
 	public Soomla.Store.VirtualGood[] GetGoods() {
-		return new Soomla.Store.VirtualGood[] { smallIAPPack, mediumIAPPack, bigIAPPack, NO_ADS};
+		return new Soomla.Store.VirtualGood[] { smallIAPPack, mediumIAPPack, bigIAPPack, NO_ADS, ALL_CARS, ALL_TRACKS};
 	}
 
 	public Soomla.Store.VirtualCurrencyPack[] GetCurrencyPacks() {

@@ -3,6 +3,10 @@ using System.Linq;
 
 public class SynciCloudData : MonoBehaviour {
 
+	public void InitICloud(){
+		SaveToCloud ();
+	}
+
 	public void SaveToCloud(){
 
 		string badgeStatus=string.Empty;
