@@ -154,6 +154,7 @@ static class Scenes {
 		}
 		GameObject gift = Prefab (Body (Sprited ("Gift", null, "gift", 0.3f, 0.3f, 0, 0), 0.3f, 0.3f, true));
 		gift.AddComponent<GiftScript> ();
+		gift.AddComponent<TrafficCarScript> ().speed = -1.5f;
 
 		GameObject player = Make ("Car", null, -0.85f, 0);
 		player.tag = "Player";
