@@ -66,7 +66,9 @@ public class MenuTests {
 			Launch.Run (Select + "ButtonEventRightSelection", "wait 0.5", Select + "ButtonEventRightSelection", "wait 0.5");
 			Assert.Equal ("Snow", Text ("MenuManager/SelectionMenu/BottomPanel/SelectionTitle"));
 			Launch.Data.UserTotalCoins = 1500;
-			Launch.Run (Select + "ButtonEventSelect", "wait 0.2");
+			Launch.Run (Select + "ButtonEventSelect");
+			Assert.Equal (10, Launch.Get<Text> ("MenuManager/SelectionMenu/BoughtText").fontSize);
+			Launch.Run ("wait 0.2");
 			Assert.InRange (Launch.Get<Text> ("MenuManager/SelectionMenu/BoughtText").fontSize, 11, 99);
 			Launch.Run ("wait 0.5");
 			Assert.Equal (100, Launch.Get<Text> ("MenuManager/SelectionMenu/BoughtText").fontSize);

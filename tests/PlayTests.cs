@@ -204,6 +204,7 @@ public class PlayTests {
 			Assert.Equal ("1", Launch.Get<Text> ("MenuManager/GameOverMenu/GameOverPanel/ReviveButton/ReviveCountDown-Text").text);
 			Launch.Run ("wait 0.6");
 			Assert.False (Launch.Shown ("MenuManager/GameOverMenu/GameOverPanel/ReviveButton"));
+			Car.SendMessage ("OnCollisionEnter", new Collision (Launch.Find ("Follow/Right")));
 			Assert.Equal (1, Launch.Data.GameOverCounter);
 			Assert.Single (Launch.Printed.Split ('\n'), line => line.Contains ("carExplosion"));
 		});

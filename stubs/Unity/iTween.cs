@@ -80,7 +80,9 @@ public class iTween : MonoBehaviour {
 			tween.start = backwards ? given : tween.Current ();
 			tween.end = backwards ? tween.Current () : given;
 			tween.Apply (tween.start);
-		} else if (args.ContainsKey ("amount")) {
+		} else if (args.ContainsKey ("from")) {
+			tween.Send (Convert.ToSingle (args ["from"]));
+		} else {
 			if (!rested)
 				tween.start = tween.Current ();
 			tween.end = (Vector3) args ["amount"];
