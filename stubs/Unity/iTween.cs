@@ -1,7 +1,6 @@
 // Stand-in for the iTween plug-in: tweens that run over game time on a component added to their
 // object, with the easings that the game names. A new tween of the same kind on an object replaces
-// the running one from where it stands; the same call again while it runs leaves it running, so
-// that a tween asked for every frame plays through.
+// the running one from where it stands; a punch or shake keeps the rest that the replaced one had.
 using System;
 using System.Collections;
 using System.Linq;
@@ -16,7 +15,6 @@ public class iTween : MonoBehaviour {
 
 	string kind;
 	Hashtable args;
-	bool backwards;
 	float time, elapsed;
 	EaseType ease;
 	Vector3 start, end;
@@ -64,14 +62,11 @@ public class iTween : MonoBehaviour {
 
 	static void Launch (GameObject target, string kind, Hashtable args, bool backwards) {
 		iTween tween = target.components.OfType<iTween> ().FirstOrDefault (t => !t.destroyed && t.kind == kind);
-		if (tween != null && tween.backwards == backwards && tween.args.Count == args.Count && args.Keys.Cast<object> ().All (k => Equals (args [k], tween.args [k])))
-			return;
 		bool rested = tween != null;
 		if (!rested)
 			tween = target.AddComponent<iTween> ();
 		tween.kind = kind;
 		tween.args = args;
-		tween.backwards = backwards;
 		tween.elapsed = 0;
 		tween.time = Convert.ToSingle (args ["time"]);
 		tween.ease = args.ContainsKey ("easetype") ? (EaseType) args ["easetype"] : EaseType.linear;
