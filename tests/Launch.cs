@@ -32,7 +32,8 @@ public static class Launch {
 	// The test must not capture variables: it runs as its own copy in the fresh load.
 	public static void Fresh (Action test, string dataFolder = null) {
 		Serve ();
-		Environment.SetEnvironmentVariable ("UNITY_DATA_PATH", dataFolder ?? NewDataFolder ());
+		string data = dataFolder ?? NewDataFolder ();
+		Environment.SetEnvironmentVariable ("UNITY_DATA_PATH", data);
 		Environment.SetEnvironmentVariable ("WWW_ORIGIN", "http://127.0.0.1:" + ServerPort);
 		MethodBase body = new FreshLoad ().LoadFromAssemblyPath (typeof (Launch).Assembly.Location).ManifestModule.ResolveMethod (test.Method.MetadataToken);
 		TextWriter console = Console.Out;
@@ -42,6 +43,8 @@ public static class Launch {
 			ExceptionDispatchInfo.Capture (e.InnerException).Throw ();
 		} finally {
 			Console.SetOut (console);
+			if (dataFolder == null)
+				Directory.Delete (data, true);
 		}
 	}
 
