@@ -92,7 +92,7 @@ namespace UnityEngine {
 	}
 
 	public struct Bounds {
-		public Vector3 center, size;
+		public Vector3 size;
 	}
 
 	public static class Random {

@@ -21,7 +21,7 @@ namespace UnityEngine {
 			get {
 				Vector3 scale = transform.lossyScale;
 				Vector2 size = sprite != null ? sprite.size : new Vector2 ();
-				return new Bounds { center = transform.position, size = new Vector3 (size.x * scale.x, size.y * scale.y, 0) };
+				return new Bounds { size = new Vector3 (size.x * scale.x, size.y * scale.y, 0) };
 			}
 		}
 	}

@@ -13,22 +13,18 @@ namespace Soomla.Store {
 	}
 
 	public class PurchaseWithMarket {
-		public readonly string ProductId;
 		public readonly double Price;
 
 		public PurchaseWithMarket (string productId, double price) {
-			ProductId = productId;
 			Price = price;
 		}
 	}
 
 	public class VirtualGood {
-		public readonly string Name, Description, ItemId;
+		public readonly string ItemId;
 		public readonly PurchaseWithMarket PurchaseType;
 
 		protected VirtualGood (string name, string description, string itemId, PurchaseWithMarket purchaseType) {
-			Name = name;
-			Description = description;
 			ItemId = itemId;
 			PurchaseType = purchaseType;
 		}
