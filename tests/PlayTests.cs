@@ -42,8 +42,9 @@ public class PlayTests {
 			Launch.Run ("wait 5", "click MenuManager/MainMenu ButtonEventPlay", "wait 1", "click MenuManager/SelectionMenu ButtonEventSelect", "wait 0.5", "click MenuManager/SelectionMenu ButtonEventSelect");
 			Launch.Until (() => Launch.Shown ("MenuManager/HUDMenu"));
 			Assert.Equal ("3", Launch.Get<Text> ("MenuManager/HUDMenu/CountDown").text);
-			Launch.Run ("wait 0.2");
-			Assert.NotEqual (1, Launch.Find ("MenuManager/HUDMenu/PlayDirection").transform.localScale.x);
+			Transform hint = Launch.Find ("MenuManager/HUDMenu/PlayDirection").transform;
+			float low = 1, high = 1;
+			Launch.Until (() => (high = System.Math.Max (high, hint.localScale.x)) - (low = System.Math.Min (low, hint.localScale.x)) > 0.2f, 2);
 			Launch.Until (() => Launch.Get<Text> ("MenuManager/HUDMenu/CountDown").text == "GO !", 2);
 			Assert.Equal (GameManager.GameState.Initialize, Launch.State);
 			Launch.Until (() => Launch.State == GameManager.GameState.Play, 0.6f);

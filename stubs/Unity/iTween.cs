@@ -1,6 +1,7 @@
 // Stand-in for the iTween plug-in: tweens that run over game time on a component added to their
-// object, with the easings that the game names. A new tween of the same kind on an object replaces
-// the running one from where it stands; a punch or shake keeps the rest that the replaced one had.
+// object, with the easings that the game names. While a tween of a kind runs on an object, a new one
+// of that kind with the same settings is dropped and the running one goes on; one with other
+// settings replaces it from where it stands, and a punch or shake keeps the rest that it had.
 using System;
 using System.Collections;
 using System.Linq;
@@ -62,6 +63,8 @@ public class iTween : MonoBehaviour {
 
 	static void Launch (GameObject target, string kind, Hashtable args, bool backwards) {
 		iTween tween = target.components.OfType<iTween> ().FirstOrDefault (t => !t.destroyed && t.kind == kind);
+		if (tween != null && tween.args.Count == args.Count && args.Keys.Cast<object> ().All (k => object.Equals (tween.args [k], args [k])))
+			return;
 		bool rested = tween != null;
 		if (!rested)
 			tween = target.AddComponent<iTween> ();
