@@ -13,6 +13,12 @@ public class AdsManager : MonoBehaviour {
 	public string unityAdsIDIOS=string.Empty;
 	public string unityAdsZoneId="rewardedVideo";
 
+	#if UNITY_IOS
+	private string unityAdsID { get { return unityAdsIDIOS; } }
+	#else
+	private string unityAdsID { get { return unityAdsIDAndroid; } }
+	#endif
+
 	[Header("AdmobSettings")]
 	public string bannerAndroidID=string.Empty;
 	public string bannerIOSID=string.Empty;
@@ -45,11 +51,11 @@ public class AdsManager : MonoBehaviour {
 
 		//initialize unity ads
 		if (Advertisement.isSupported) {
-			if (string.IsNullOrEmpty(unityAdsIDAndroid)) {
+			if (string.IsNullOrEmpty(unityAdsID)) {
 				Debug.LogError("AdManager: Unity Ads ID Android is empty");
 			} else{
 				Debug.Log("AdManager: Unity Ads initialize Android");
-				Advertisement.Initialize(unityAdsIDAndroid,unityAdsTestModeEnabled);
+				Advertisement.Initialize(unityAdsID,unityAdsTestModeEnabled);
 			}
 		}
 
@@ -58,10 +64,6 @@ public class AdsManager : MonoBehaviour {
 
 		// Initialize admob banner ad
 		bannerAd = RequestBanner();
-		if(bannerAd!=null){
-			bannerAd.OnAdLoaded+=AdmobBannerAdLoaded;
-			bannerAd.OnAdFailedToLoad+=AdmobBannerAdFailedToLoad;
-		}
 
 		// Initialize Admob Interstitial Ad
 		interstitialAd = RequestInterstitial();
@@ -89,6 +91,8 @@ public class AdsManager : MonoBehaviour {
 		#endif
 
 		BannerView banner=new BannerView(adUnitId,AdSize.Banner,AdPosition.Bottom);
+		banner.OnAdLoaded+=AdmobBannerAdLoaded;
+		banner.OnAdFailedToLoad+=AdmobBannerAdFailedToLoad;
 
 		AdRequest request=new AdRequest.Builder().Build();
 		banner.LoadAd (request);
@@ -147,7 +151,7 @@ public class AdsManager : MonoBehaviour {
 		reviveCallThroughUnityAds = isRevivalCallThroughUnity;
 
 		if (Advertisement.isInitialized) {
-			if(Advertisement.IsReady() && !Advertisement.isShowing){
+			if(Advertisement.IsReady(unityAdsZoneId) && !Advertisement.isShowing){
 				Debug.Log ("AdManager: Unity Ads ready and showing");
 				ShowOptions options=new ShowOptions();
 				options.resultCallback=HandleUnityAdsShowResult;
@@ -160,7 +164,7 @@ public class AdsManager : MonoBehaviour {
 			}
 		} else {
 			Debug.Log("AdManager: Unity Ads not initialized. Retrying");
-			Advertisement.Initialize(unityAdsIDAndroid,unityAdsTestModeEnabled);
+			Advertisement.Initialize(unityAdsID,unityAdsTestModeEnabled);
 		}
 		return false;
 	}
@@ -199,7 +203,7 @@ public class AdsManager : MonoBehaviour {
 	public bool IsUnityAdsReady(){
 
 		if (Advertisement.isInitialized) {
-			return Advertisement.IsReady();
+			return Advertisement.IsReady(unityAdsZoneId);
 		} else {
 			return false;
 		}
@@ -213,6 +217,7 @@ public class AdsManager : MonoBehaviour {
 			}else{
 				Debug.Log("AdManager: Admob banner ad not loaded");
 				isBannerAdLoaded=false;
+				bannerAd.Destroy();
 				bannerAd=RequestBanner();
 			}
 		} else {
@@ -231,6 +236,7 @@ public class AdsManager : MonoBehaviour {
 
 	public bool DestroyAdmobBanner(){
 		if(bannerAd!=null){
+			bannerAd.Destroy();
 			bannerAd=null;
 		}
 		return true;
@@ -244,6 +250,7 @@ public class AdsManager : MonoBehaviour {
 				return true;
 			}else{
 				Debug.Log("AdManager: Admob interstitial ad not loaded");
+				interstitialAd.Destroy();
 				interstitialAd=RequestInterstitial();
 			}
 		} else {

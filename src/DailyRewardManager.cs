@@ -26,6 +26,7 @@ public class DailyRewardManager : MonoBehaviour {
         // is.
         userID = PlayerPrefs.GetInt (CoreData.userID, 0);
         adNetwork = PlayerPrefs.GetInt (CoreData.defaultAdNetwork, 0);
+        StartCoroutine (GetGameConfigurations ());
     }
 
     #region Show Reward Popup

@@ -22,6 +22,8 @@ public class ParticleController : MonoBehaviour {
 	}
 
 	void initializeParticles () {
+		// A new initialize starts a fresh on/off cycle in place of the one still scheduled.
+		CancelInvoke ();
 		selectedParticles = CentralVariables.Instance.SelectedEnvironment;
 
 		// SelectedEnvironment is used directly as an index, so EnvironmentParticles must follow

@@ -72,6 +72,9 @@ public class SelectionController : MonoBehaviour {
 		// Set Environment and Car
 		EnvironmentsIndex = CentralVariables.Instance.SelectedEnvironment;
 		CarIndex = CentralVariables.Instance.SelectedCar;
+		// A switch cut short when the menu was hidden never cleared its flag.
+		isSwitchingEnvironment = false;
+		isSwitchingCar = false;
 
 		carImage.GetComponent<Image> ().sprite = Cars[CarIndex];
 		carImage.GetComponent<Image> ().SetNativeSize ();
@@ -157,9 +160,10 @@ public class SelectionController : MonoBehaviour {
 
 	public void ButtonEventSelect () {
 		soundManager.SendMessage ("PlayEffect", SoundManager.EffectSoundType.BUTTON_PRESS);
-		if (menuManager.CurrentMenuState == MenuManager.MenuState.EnvironmentSelectionMenu) {
+		// During a switch the index already names the next entry, which is not shown yet.
+		if (menuManager.CurrentMenuState == MenuManager.MenuState.EnvironmentSelectionMenu && !isSwitchingEnvironment) {
 			SelectEnvironment ();
-		} else if (menuManager.CurrentMenuState == MenuManager.MenuState.VehicleSelectionMenu) {
+		} else if (menuManager.CurrentMenuState == MenuManager.MenuState.VehicleSelectionMenu && !isSwitchingCar) {
 			SelectCar ();
 		}
 	}
@@ -369,7 +373,7 @@ public class SelectionController : MonoBehaviour {
 		// Bottom
 		iTween.MoveTo(BottomPanel, iTween.Hash("position", new Vector3(0f, -120f, 0f), "islocal", true, "easetype", iTween.EaseType.easeInSine, "time", animationTime));
 		// Left
-		iTween.MoveTo(LeftPanel, iTween.Hash("position", new Vector3(80f, 0f, 0f), "islocal", true, "easetype", iTween.EaseType.easeInSine, "time", animationTime));
+		iTween.MoveTo(LeftPanel, iTween.Hash("position", new Vector3(-80f, 0f, 0f), "islocal", true, "easetype", iTween.EaseType.easeInSine, "time", animationTime));
 		// Right
 		iTween.MoveTo(RightPanel, iTween.Hash("position", new Vector3(80f, 0f, 0f), "islocal", true, "easetype", iTween.EaseType.easeInSine, "time", animationTime));
 	}
@@ -395,7 +399,7 @@ public class SelectionController : MonoBehaviour {
 		// Bottom
 		iTween.MoveFrom(BottomPanel, iTween.Hash("position", new Vector3(0f, -120f, 0f), "islocal", true, "easetype", iTween.EaseType.easeOutSine, "time", animationTime));
 		// Left
-		iTween.MoveFrom(LeftPanel, iTween.Hash("position", new Vector3(80f, 0f, 0f), "islocal", true, "easetype", iTween.EaseType.easeOutSine, "time", animationTime));
+		iTween.MoveFrom(LeftPanel, iTween.Hash("position", new Vector3(-80f, 0f, 0f), "islocal", true, "easetype", iTween.EaseType.easeOutSine, "time", animationTime));
 		// Right
 		iTween.MoveFrom(RightPanel, iTween.Hash("position", new Vector3(80f, 0f, 0f), "islocal", true, "easetype", iTween.EaseType.easeOutSine, "time", animationTime));
 	}
@@ -406,15 +410,15 @@ public class SelectionController : MonoBehaviour {
 
 	private void boughtFontSizeAnimation () {
 		boughtText.fontSize = boughtFontSize = 10;
-		iTween.ValueTo (this.gameObject, iTween.Hash ("from", boughtFontSize, "to", 100,
+		iTween.ValueTo (this.gameObject, iTween.Hash ("from", (float)boughtFontSize, "to", 100f,
 			"time", 0.6f, "onupdatetarget", this.gameObject, "onupdate", "boughtFontSizeAnimationCallback", "easetype", iTween.EaseType.easeOutCirc));
 	}
 
 	/// <summary>
 	/// Called by name from iTween, so the name must match the "onupdate" string.
 	/// </summary>
-	private void boughtFontSizeAnimationCallback(int newValue) {
-		boughtFontSize = newValue;
+	private void boughtFontSizeAnimationCallback(float newValue) {
+		boughtFontSize = (int)newValue;
 		boughtText.fontSize = boughtFontSize;
 	}
 

@@ -86,8 +86,8 @@ public class SplashControllerScript : MonoBehaviour {
 
 	IEnumerator load(){
 		async = Application.LoadLevelAsync ("StartScene");
-		yield return async;
 		async.allowSceneActivation = false;
+		yield return async;
 	}
 
 	public void ActivateScene(){

@@ -29,9 +29,9 @@ public class SynciCloudData : MonoBehaviour {
 
 		Debug.Log ("UserData: " + data.stringValue);
 
-		int[]splitUserInfo = data.stringValue.Split(new char[] { ',' }).Select(str => int.Parse(str)).ToArray();
+		int[]splitUserInfo = data.stringValue.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries).Select(str => int.Parse(str)).ToArray();
 
-		for(int i=1;i<4;i++){
+		for(int i=1;i<4 && i<splitUserInfo.Length;i++){
 			if(splitUserInfo[i]==1){
 				continue;
 			}

@@ -10,6 +10,7 @@ public class TestGUI : MonoBehaviour {
 		  	AndroidJavaObject notif = new AndroidJavaObject(
 			  "com.zeljkosassets.notifications.Notifier");
 		  	notif.CallStatic("sendNotification","Test Name","Test Title","Test Label",5);
+		  	notif.Dispose();
 		}
 
     }

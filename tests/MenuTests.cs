@@ -13,7 +13,7 @@ public class MenuTests {
 	[Fact]
 	public void MainMenuButtonsDoTheirWork () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5");
+			Launch.Run ("wait 6");
 			Assert.Contains ("[ads] admob interstitial test-interstitial shown", Launch.Run (Main + "ButtonEventMoreGames"));
 			Assert.Contains ("show leaderboard", Launch.Run (Main + "ButtonEventLeaderboard"));
 			Assert.Contains ("[url] https://store.example/rate", Launch.Run (Main + "ButtonEventRateUs"));
@@ -42,7 +42,7 @@ public class MenuTests {
 	[Fact]
 	public void FifthGameOverOpensTheRateOrSharePromptUntilBothWereOpened () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5");
+			Launch.Run ("wait 6");
 			Launch.Data.GameOverCounter = 4;
 			Launch.Play ();
 			Launch.Crash ();
@@ -59,7 +59,7 @@ public class MenuTests {
 	[Fact]
 	public void TrackSelectionWrapsBuysAndMovesOn () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventLeftSelection", "wait 0.5");
+			Launch.Run ("wait 6", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventLeftSelection", "wait 0.5");
 			Assert.Equal ("Forest", Text ("MenuManager/SelectionMenu/BottomPanel/SelectionTitle"));
 			Assert.Equal ("Buy 2000", Text ("MenuManager/SelectionMenu/BottomPanel/SelectButton"));
 			Assert.Equal ("forestRoad", Launch.Get<Image> ("MenuManager/SelectionMenu/RoadPatch01").sprite.name);
@@ -86,13 +86,17 @@ public class MenuTests {
 			Launch.Run ("click MenuManager/StoreMenu ButtonEventClose", "wait 0.4", Select + "ButtonEventBack");
 			Assert.True (Launch.Shown ("MenuManager/MainMenu"));
 			Assert.False (Launch.Shown ("MenuManager/SelectionMenu"));
+			// Back in the middle of a switch: on the way in again, the arrows still work.
+			Launch.Run (Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventRightSelection", Select + "ButtonEventBack", "wait 0.5",
+				Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventRightSelection", "wait 0.5");
+			Assert.Equal ("Forest", Text ("MenuManager/SelectionMenu/BottomPanel/SelectionTitle"));
 		});
 	}
 
 	[Fact]
 	public void TooFewCoinsOpenTheStoreInsteadOfBuying () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventRightSelection", "wait 0.5", Select + "ButtonEventSelect");
+			Launch.Run ("wait 6", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventRightSelection", "wait 0.5", Select + "ButtonEventSelect");
 			Assert.True (Launch.Shown ("MenuManager/StoreMenu"));
 			Assert.False (Launch.Data.UnlockedEnvironments [1]);
 			Assert.Equal (0, Launch.Data.UserTotalCoins);
@@ -102,7 +106,11 @@ public class MenuTests {
 	[Fact]
 	public void CarSelectionWrapsWithShadowsAndSelectsAnUnlockedCar () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventSelect", "wait 0.5", Select + "ButtonEventLeftSelection", "wait 1.1");
+			Launch.Run ("wait 6", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventSelect", "wait 0.5");
+			// Select while the next car slides in buys nothing that is not shown yet.
+			Launch.Data.UserTotalCoins = 5000;
+			Launch.Run (Select + "ButtonEventLeftSelection", Select + "ButtonEventSelect", "wait 1.1");
+			Assert.False (Launch.Data.UnlockedCars [43]);
 			Assert.Equal ("Car 44", Text ("MenuManager/SelectionMenu/BottomPanel/SelectionTitle"));
 			Assert.Equal ("Buy 5000", Text ("MenuManager/SelectionMenu/BottomPanel/SelectButton"));
 			Assert.Equal ("car43", Launch.Get<Image> ("MenuManager/SelectionMenu/Car").sprite.name);
@@ -122,7 +130,7 @@ public class MenuTests {
 	[Fact]
 	public void Car33WearsTheSameShadowInPlayAsOnTheSelectionScreen () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5");
+			Launch.Run ("wait 6");
 			Launch.Data.UnlockedCars [33] = true;
 			Launch.Data.SelectedCar = 33;
 			Launch.Run (Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventSelect", "wait 0.5");
@@ -136,7 +144,7 @@ public class MenuTests {
 	[Fact]
 	public void LoadingScreenSpinsUntilTheGameInitializes () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventSelect", "wait 0.5", Select + "ButtonEventSelect", "wait 0.1");
+			Launch.Run ("wait 6", Main + "ButtonEventPlay", "wait 1", Select + "ButtonEventSelect", "wait 0.5", Select + "ButtonEventSelect", "wait 0.1");
 			Assert.Equal ("PlayScene", Host.Scene);
 			Assert.True (Launch.Shown ("MenuManager/LoadingMenu"));
 			Assert.NotEqual (0, Launch.Find ("MenuManager/LoadingMenu/LoadingSprite").transform.localRotation.eulerAngles.z);

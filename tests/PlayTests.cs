@@ -39,7 +39,7 @@ public class PlayTests {
 	[Fact]
 	public void CountdownStartsPlayAndTheTimeCounts () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5", "click MenuManager/MainMenu ButtonEventPlay", "wait 1", "click MenuManager/SelectionMenu ButtonEventSelect", "wait 0.5", "click MenuManager/SelectionMenu ButtonEventSelect");
+			Launch.Run ("wait 6", "click MenuManager/MainMenu ButtonEventPlay", "wait 1", "click MenuManager/SelectionMenu ButtonEventSelect", "wait 0.5", "click MenuManager/SelectionMenu ButtonEventSelect");
 			Launch.Until (() => Launch.Shown ("MenuManager/HUDMenu"));
 			Assert.Equal ("3", Launch.Get<Text> ("MenuManager/HUDMenu/CountDown").text);
 			Transform hint = Launch.Find ("MenuManager/HUDMenu/PlayDirection").transform;
@@ -87,7 +87,7 @@ public class PlayTests {
 	[Fact]
 	public void RoadPatchesMoveAheadOneAfterAnotherDressedForTheTrack () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5");
+			Launch.Run ("wait 6");
 			Launch.Data.UnlockedEnvironments [1] = true;
 			Launch.Data.SelectedEnvironment = 1;
 			Launch.Play ();
@@ -111,6 +111,13 @@ public class PlayTests {
 			Assert.False (emission [0]);
 			Assert.Contains (true, emission);
 			Assert.Contains (false, emission.SkipWhile (on => !on));
+			// One on/off cycle, also after the crash: each change holds for at least 5 s.
+			Launch.Drive (90, () => 5, () => {
+				emission.Add (snow.enableEmission);
+				return false;
+			});
+			int[] changes = Enumerable.Range (1, emission.Count - 1).Where (i => emission [i] != emission [i - 1]).ToArray ();
+			Assert.All (changes.Zip (changes.Skip (1)), pair => Assert.True (pair.Second - pair.First > 290));
 		});
 	}
 
@@ -225,7 +232,7 @@ public class PlayTests {
 	[Fact]
 	public void InterstitialOnEveryThirdGameOverAndNeverWithAdsRemoved () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5");
+			Launch.Run ("wait 6");
 			Launch.Data.GameOverCounter = 1;
 			Launch.Play ();
 			Launch.Crash ();
@@ -268,7 +275,7 @@ public class PlayTests {
 	[Fact]
 	public void PauseStopsCarAndTrafficOnlyInPlayAndResumeCountsDown () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5", "click MenuManager/MainMenu ButtonEventPlay", "wait 1", "click MenuManager/SelectionMenu ButtonEventSelect", "wait 0.5", "click MenuManager/SelectionMenu ButtonEventSelect");
+			Launch.Run ("wait 6", "click MenuManager/MainMenu ButtonEventPlay", "wait 1", "click MenuManager/SelectionMenu ButtonEventSelect", "wait 0.5", "click MenuManager/SelectionMenu ButtonEventSelect");
 			Launch.Until (() => Launch.Shown ("MenuManager/HUDMenu"));
 			Launch.Run ("click MenuManager/HUDMenu buttonEventPause");
 			Assert.False (Launch.Shown ("MenuManager/PauseMenu"));

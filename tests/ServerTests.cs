@@ -9,7 +9,7 @@ public class ServerTests {
 	[Fact]
 	public void ConfigFromTheServerIsStoredAndOpensTheDailyReward () {
 		Launch.Fresh (() => {
-			string menu = Launch.Run ("wait 5");
+			string menu = Launch.Run ("wait 6");
 			Assert.Contains ("[server] new user " + Launch.Data.userID, menu);
 			Assert.True (Launch.Data.isDailyRewardActive);
 			Assert.Equal (50, Launch.Data.freeVideoCoins);
@@ -24,12 +24,12 @@ public class ServerTests {
 	public void NullReplyOrNoServerChangesNothing () {
 		Launch.Fresh (() => {
 			Environment.SetEnvironmentVariable ("WWW_ORIGIN", "http://127.0.0.1:" + Launch.NullPort);
-			Assert.Contains ("GameConfigRequest Data: {\"user\":null}", Launch.Run ("wait 5"));
+			Assert.Contains ("GameConfigRequest Data: {\"user\":null}", Launch.Run ("wait 6"));
 			Unchanged ();
 		});
 		Launch.Fresh (() => {
 			Environment.SetEnvironmentVariable ("WWW_ORIGIN", "http://127.0.0.1:" + Launch.NoServerPort);
-			Assert.Contains ("GameConfig Not Fetched", Launch.Run ("wait 5"));
+			Assert.Contains ("GameConfig Not Fetched", Launch.Run ("wait 6"));
 			Unchanged ();
 		});
 	}
@@ -45,7 +45,7 @@ public class ServerTests {
 	public void GiftBoxGivesCoinsOnceAndTellsTheServer () {
 		string dataFolder = Launch.NewDataFolder ();
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5");
+			Launch.Run ("wait 6");
 			string box = "MenuManager/MainMenu/DailyRewardPanel/GiftBox", shine = Launch.Get<Image> ("MenuManager/MainMenu/DailyRewardPanel/LightShine").sprite.name;
 			Vector3 rest = Launch.Find (box).transform.localPosition;
 			Launch.Run ("wait 0.15");
@@ -65,7 +65,7 @@ public class ServerTests {
 			Assert.False (Launch.Shown ("MenuManager/MainMenu/DailyRewardPanel"));
 		}, dataFolder);
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5");
+			Launch.Run ("wait 6");
 			Assert.False (Launch.Shown ("MenuManager/MainMenu/DailyRewardPanel"));
 		}, dataFolder);
 	}

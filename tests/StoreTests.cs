@@ -12,7 +12,7 @@ public class StoreTests {
 	[Fact]
 	public void StoreAsksTheMarketWhichAnswersUnpaid () {
 		Launch.Fresh (() => {
-			Launch.Run ("wait 5", "click MenuManager/MainMenu ButtonEventStore", "wait 0.5");
+			Launch.Run ("wait 6", "click MenuManager/MainMenu ButtonEventStore", "wait 0.5");
 			string asked = Launch.Run (Store + "ButtonEventPurchaseCoins 1", Store + "ButtonEventPurchaseCoins 2", Store + "ButtonEventPurchaseCoins 3",
 				Store + "purchaseAllCars", Store + "purchaseAllTracks", Store + "ButtonEventRemoveAds", Store + "ButtonEventsRestorePurchases");
 			foreach (string id in new[] { SoomlaAssets.SMALL_IAPPACK_ID, SoomlaAssets.MEDIUM_IAPPACK_ID, SoomlaAssets.BIG_IAPPACK_ID, SoomlaAssets.ALL_CARS_ID, SoomlaAssets.ALL_TRACKS_ID, SoomlaAssets.NO_ADS_ID })
@@ -35,7 +35,7 @@ public class StoreTests {
 	public void PaidPurchasesGrantEachPackAndAreSaved () {
 		Launch.Fresh (() => {
 			SoomlaStore.marketAnswersPaid = true;
-			Launch.Run ("wait 5", "click MenuManager/MainMenu ButtonEventStore", "wait 0.5",
+			Launch.Run ("wait 6", "click MenuManager/MainMenu ButtonEventStore", "wait 0.5",
 				Store + "ButtonEventPurchaseCoins 1", Store + "ButtonEventPurchaseCoins 2", Store + "ButtonEventPurchaseCoins 3", Store + "ButtonEventRemoveAds");
 			Assert.Equal ("16000", Launch.Get<Text> ("MenuManager/StoreMenu/StorePanel/TotalCoins").text);
 			Assert.True (Launch.Data.AdsRemoved);
@@ -57,7 +57,7 @@ public class StoreTests {
 	public void SettingsMuteAndUnmuteSyncToICloudAndOpenPanels () {
 		Launch.Fresh (() => {
 			const string settings = "click MenuManager/SettingsMenu ";
-			Launch.Run ("wait 5", "click MenuManager/MainMenu ButtonEventSettings", "wait 0.5",
+			Launch.Run ("wait 6", "click MenuManager/MainMenu ButtonEventSettings", "wait 0.5",
 				"toggle MenuManager/SettingsMenu/SettingsPanel/SoundToggle", settings + "ButtonEventSound", "wait 0.1");
 			Assert.False (Launch.Data.IsSoundOn);
 			Assert.Equal (0, Launch.Get<AudioSource> ("SoundManager").volume);
@@ -79,7 +79,7 @@ public class StoreTests {
 	[Fact]
 	public void InterstitialFallsBackBetweenAdMobAndChartboostByTheStoredNetwork () {
 		Launch.Fresh (() => {
-			string started = Launch.Run ("wait 5");
+			string started = Launch.Run ("wait 6");
 			Assert.Contains ("AdManager: Unity Ads initialize Android", started);
 			Assert.Contains ("AdManager: Admob interstitial ad loaded", started);
 			PlayerPrefs.SetInt (CoreData.defaultAdNetwork, 1);

@@ -1,6 +1,7 @@
 // Stand-ins for the ad plug-ins: Unity Ads, AdMob and Chartboost. Unity Ads is supported, ready
 // once initialized with a game id, and every ad it shows is watched to the end. AdMob loads finish
-// on the next frame. Chartboost has an ad once it was cached. Showing prints "[ads] ...".
+// on the next frame unless the ad was destroyed first. Chartboost has an ad once it was cached.
+// Showing prints "[ads] ...".
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,7 +27,7 @@ namespace UnityEngine.Advertisements {
 			isInitialized = !string.IsNullOrEmpty (gameId);
 		}
 
-		public static bool IsReady () {
+		public static bool IsReady (string placementId) {
 			return isInitialized;
 		}
 
@@ -55,10 +56,12 @@ namespace GoogleMobileAds.Api {
 
 	public enum AdPosition { Bottom }
 
-	// What an interstitial and a banner share: a load that finishes on the next frame.
+	// What an interstitial and a banner share: a load that finishes on the next frame, unless the ad
+	// was destroyed.
 	public class AdView {
 		protected readonly string adUnitId;
 		protected bool loaded;
+		bool destroyed;
 
 		public event EventHandler<EventArgs> OnAdLoaded;
 		public event EventHandler<EventArgs> OnAdFailedToLoad;
@@ -69,10 +72,18 @@ namespace GoogleMobileAds.Api {
 
 		public void LoadAd (AdRequest request) {
 			Host.nextFrame.Add (() => {
+				if (destroyed)
+					return;
 				loaded = true;
 				if (OnAdLoaded != null)
 					OnAdLoaded (this, EventArgs.Empty);
 			});
+		}
+
+		public void Destroy () {
+			Console.WriteLine ("[ads] admob " + adUnitId + " destroyed");
+			destroyed = true;
+			loaded = false;
 		}
 	}
 

@@ -268,6 +268,10 @@ namespace UnityEngine {
 			invokes.Add (new Invocation { target = target, method = method, time = Time.time + time });
 		}
 
+		internal static void CancelInvoke (MonoBehaviour target) {
+			invokes.RemoveAll (i => (object) i.target == target);
+		}
+
 		internal static Coroutine StartCoroutine (MonoBehaviour owner, IEnumerator routine, string name) {
 			Coroutine c = new Coroutine { owner = owner, routine = routine, name = name };
 			owner.coroutines.Add (c);

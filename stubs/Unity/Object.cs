@@ -168,6 +168,10 @@ namespace UnityEngine {
 		public void Invoke (string methodName, float time) {
 			Host.Invoke (this, methodName, time);
 		}
+
+		public void CancelInvoke () {
+			Host.CancelInvoke (this);
+		}
 	}
 
 	public sealed class Coroutine {

@@ -129,6 +129,10 @@ namespace UnityEngine {
 		public void CallStatic (string methodName, params object[] args) {
 			Console.WriteLine ("[android] " + className + "." + methodName + "(" + string.Join (", ", args) + ")");
 		}
+
+		// The stand-in holds no Java reference, so there is nothing to release.
+		public void Dispose () {
+		}
 	}
 
 	public class HeaderAttribute : Attribute {
